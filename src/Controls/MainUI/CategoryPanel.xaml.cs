@@ -1,0 +1,138 @@
+using Newtonsoft.Json.Linq;
+using SketchmanStudio;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using TextInflate.Datas;
+using TextInflate.Windows;
+
+namespace TextInflate.Controls.MainUI
+{
+    /// <summary>
+    /// Interaction logic for CategoryPanel.xaml
+    /// </summary>
+    public partial class CategoryPanel : UserControl
+    {
+        public CategoryPanel()
+        {
+            InitializeComponent();
+        }
+        private void treeCategories_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
+        {
+            // Selecting anything that isn't a ParentItem, or clearing the selection, sets the
+            // active folder to null.
+            Licensing.Session.ActiveFolder = e.NewValue as ParentItem;
+        }
+
+        private void addGroupClicked(object sender, RoutedEventArgs e)
+        {
+            DialogHelper.PromptNewEntry();
+        }
+        private void addFolderClicked(object sender, RoutedEventArgs e)
+        {
+            var retFolder = DialogHelper.PromptNewSecret(Licensing.Session.ActiveFolder);
+            // Whatever the dialog returns becomes the active folder, so the next "Add folder"
+            // targets it.
+            Licensing.Session.ActiveFolder = retFolder;
+        }
+
+        private void editGroup_Clicked(object sender, RoutedEventArgs e)
+        {
+            DialogHelper.EditEntry((sender as MenuItem)?.Tag as ProductGroup);
+        }
+        private void editFolder_Clicked(object sender, RoutedEventArgs e)
+        {
+            DialogHelper.EditSecret((sender as MenuItem)?.Tag as Folder);
+        }
+        private void addForlderInGroup_Clicked(object sender, RoutedEventArgs e)
+        {
+            // The folder's "Add folder" item has no Tag of its own, so the target comes from the
+            // context menu's Tag. This works for both group and folder rows; anything that isn't a
+            // ParentItem is ignored.
+            var group = ((sender as MenuItem)?.Parent as ContextMenu)?.Tag as ParentItem;
+            if(group != null)
+            {
+                DialogHelper.PromptNewSecret(group);
+            }
+        }
+
+        private void groupChecked(object sender, RoutedEventArgs e)
+        {
+            var cat = (sender as CheckBox)?.Tag as ProductGroup;
+            if (cat == null) return;
+            List<Folder> checkedFolders = new List<Folder>();
+            cat.CollectFolders(checkedFolders);
+            // Flattens the keywords of every collected folder into one list, built before
+            // ActiveUserFolders is changed.
+            var avs = checkedFolders.Select(x => x.Keywords).SelectMany(x => x).ToList();
+            foreach(var autotext in avs)
+            {
+                // The Contains check keeps a keyword from being added twice, e.g. when it is
+                // already active or reached through more than one folder.
+                if (!Licensing.Session.ActiveUserFolders.Contains(autotext))
+                {
+                    Licensing.Session.ActiveUserFolders.Add(autotext);
+                }
+            }
+            updateActiveKeywords();
+        }
+        private void groupUnchecked(object sender, RoutedEventArgs e)
+        {
+            var cat = (sender as CheckBox)?.Tag as ProductGroup;
+            if (cat == null) return;
+            List<Folder> checkedFolders = new List<Folder>();
+            cat.CollectFolders(checkedFolders);
+            var avs = checkedFolders.Select(x => x.Keywords).SelectMany(x => x).ToList();
+            foreach (var autotext in avs)
+            {
+                Licensing.Session.ActiveUserFolders.Remove(autotext);
+            }
+            updateActiveKeywords();
+        }
+        private void updateActiveKeywords()
+        {
+        }
+
+
+        private void deleteFolder_Clicked(object sender, RoutedEventArgs e)
+        {
+            var t =sender as MenuItem;
+            if (t == null) return;
+            var f = t.Tag as Folder;
+            if (f == null) return;
+            var result = MessageBox.Show(StringLookup.__ds(@"+R/n8eL+Aw7pUPg7fMkhyzRVSGHi6hqxBeZPCTp0c2aHqTo4+5PJcw==")+ " \"" + f.Name + "\"?", Properties.Resources.AppName, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            // Only Yes deletes; any other answer leaves the folder in place.
+            if (result == MessageBoxResult.Yes)
+            {
+                EntryFactory.DeleteFolder(f);
+            }
+        }
+        private void deleteGroup_Clicked(object sender, RoutedEventArgs e)
+        {
+            var t = sender as MenuItem;
+            if (t == null) return;
+            var f = t.Tag as ProductGroup;
+            if (f == null) return;
+            var result = MessageBox.Show(StringLookup.__ds(@"+R/n8eL+Aw7pUPg7fMkhyzRVSGHi6hqxBeZPCTp0c2aDlda6EKd4zQ==") + " \"" + f.Name + "\"?", Properties.Resources.AppName, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            if (result == MessageBoxResult.Yes)
+            {
+                EntryFactory.DeleteGroup(f);
+            }
+        }
+        
+        private void addAutitext_Clicked(object sender, RoutedEventArgs e)
+        {
+            var t = sender as MenuItem;
+            if (t == null) return;
+            var f = t.Tag as Folder;
+            if (f == null) return;
+            // When the keyword limit is reached, nothing is added and no message is shown.
+            if(Licensing.Session.Limits.CanAddKeyword())
+                EntryFactory.AddKeyword(f, "new", "New keyword", "");
+        }
+
+        
+    }
+}

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Text;
+using System.Runtime.InteropServices;
+using Color = System.Drawing.Color;
+
+namespace TextInflate.Services.AutoText
+{
+    /// <summary>
+    /// クリップボード操作クラスです。
+    /// </summary>
+    public class ClipboardService
+    {
+        // クリップボードデータ形式と取得するメモリを識別する値。
+        private const uint CF_UNICODETEXT = 13;
+
+        /// <summary>
+        /// Only empties the clipboard the caller has already opened. It opens nothing itself.
+        /// </summary>
+        public static bool ClearClipboard()
+        {
+            System.Console.WriteLine("Clipboard > EMPTY");
+            return NativeMethods.EmptyClipboard();
+        }
+
+        public static bool SetClipboardItems(ReadOnlyCollection<ClipboardEntry> contents)
+        {
+            // Every entry is written inside a single open/close, so the formats arrive together
+            // and other programs never see a partly filled clipboard.
+            if (openClipboard())
+            {
+                ClearClipboard();
+                foreach (ClipboardEntry content in contents)
+                {
+                    // The flags are GMEM_MOVEABLE | GMEM_SHARE. SetClipboardData needs movable
+                    // global memory. After a successful SetClipboardData the system owns the
+                    // handle, so it is not freed here.
+                    nint hMemGlobal = NativeMethods.GlobalAlloc(0x0002 | 0x2000, content.size);
+                    nint hMem = NativeMethods.GlobalLock(hMemGlobal);
+                    // A zero-size entry allocates a handle but copies nothing.
+                    if (0 < (uint)content.size)
+                    {
+                        Marshal.Copy(content.content, 0, hMem, content.content.GetLength(0));
+                    }
+                    NativeMethods.GlobalUnlock(hMemGlobal);
+                    NativeMethods.SetClipboardData(content.format, hMemGlobal);
+                }
+                closeClipboard();
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// クリップボードデータを取得します。
+        /// </summary>
+        /// <returns>クリップボードデータ。</returns>
+        public static byte[] GetClipboardData()
+        {
+            // The format is fixed to Unicode text, so the zero check below never fires.
+            uint format = CF_UNICODETEXT;
+            if (0 == format)
+                return new byte[] {};
+
+            if (openClipboard() == false)
+                return new byte[] {};
+
+            nint hData = NativeMethods.GetClipboardData(format);
+            if (hData == IntPtr.Zero)
+            {
+                closeClipboard();
+                return new byte[] {};
+            }
+            // GlobalSize can be larger than the text itself, so the returned bytes may carry
+            // trailing padding after the terminator.
+            nuint dataSize = NativeMethods.GlobalSize(hData);
+            nint pDataMemory = NativeMethods.GlobalLock(hData);
+            byte[] data = new byte[(int)dataSize];
+            Marshal.Copy(pDataMemory, data, 0, (int)dataSize);
+            NativeMethods.GlobalUnlock(pDataMemory);
+
+            closeClipboard();
+
+            return data;
+        }
+
+        public static bool setClipboardText(string text)
+        {
+            try
+            {
+                // The terminator is appended before encoding, so CF_UNICODETEXT gets the UTF-16
+                // null it requires. For example, "ab" becomes 6 bytes.
+                text += "\0";
+                byte[] data = Encoding.Unicode.GetBytes(text);
+                // AllocHGlobal gives fixed GMEM memory. The block is freed here only when the
+                // clipboard cannot be opened.
+                nint ptr = Marshal.AllocHGlobal(data.Length);
+                Marshal.Copy(data, 0, ptr, data.Length);
+
+                if (openClipboard())
+                {
+                    ClearClipboard();
+                    NativeMethods.SetClipboardData(CF_UNICODETEXT, ptr);
+                    closeClipboard();
+                }
+                else
+                {
+                    Marshal.FreeHGlobal(ptr);
+                }
+            }
+            catch
+            {
+                ;
+            }
+            // Always reports true, including when opening the clipboard failed or an exception was
+            // swallowed.
+            return true;
+        }
+
+        /// <summary>
+        /// クリップボードを開く。
+        /// </summary>
+        /// <returns>クリップボードを開いたかどうか。</returns>
+        public static bool openClipboard()
+        {
+            return NativeMethods.OpenClipboard(IntPtr.Zero);
+        }
+
+        /// <summary>
+        /// クリップボードを閉じる。
+        /// </summary>
+        /// <returns>クリップボードを閉じれたかどうか。</returns>
+        public static bool closeClipboard()
+        {
+            return NativeMethods.CloseClipboard();
+        }
+
+        public static void CopyToClipboard(string value, bool preserveAfterExit, bool richtext = false)
+        {
+        }
+
+        /// <summary>Build an HTML clipboard format string</summary>
+        /// <param name="htmlString">html string to be wrapped</param>
+        public static string BuildHtmlClipboardFormat(string htmlString)
+        {
+            StringBuilder dataString = new StringBuilder();
+            // Each placeholder is 14 characters and LenToStrw also yields 8-digit-wide text, so
+            // offsets measured before replacement differ from the final text by a fixed amount per
+            // placeholder.
+            const string Header = "Format:HTML Format\r\nVersion:1.0\r\nStartHTML:[%_LENGTH_1_%]\r\nEndHTML:[%_LENGTH_2_%]\r\nStartFragment:[%_LENGTH_3_%]\r\nEndFragment:[%_LENGTH_4_%]\r\nStartSelection:[%_LENGTH_3_%]\r\nEndSelection:[%_LENGTH_3_%]\r\n";
+            const string StartFragment = "<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.0 Transitional//EN\">\r\n<HTML><HEAD><TITLE>sgsgd</TITLE></HEAD><BODY><!--StartFragment-->";
+            const string EndFragment = "<!--EndFragment--></BODY></HTML>";
+
+            dataString.Append(Header);
+
+            // Offsets are StringBuilder character counts. The clipboard HTML format specifies byte
+            // offsets, so the two agree only for ASCII content.
+            int iStartHTML = dataString.Length;
+            dataString.Append(StartFragment);
+
+            int iStartFragment = dataString.Length;
+            dataString.Append(htmlString);
+
+            int iEndFragment = dataString.Length;
+            dataString.Append(EndFragment);
+
+            int iEndHTML = dataString.Length;
+            dataString.Replace("[%_LENGTH_1_%]", LenToStrw(iStartHTML));
+            dataString.Replace("[%_LENGTH_2_%]", LenToStrw(iEndHTML));
+            dataString.Replace("[%_LENGTH_3_%]", LenToStrw(iStartFragment));
+            dataString.Replace("[%_LENGTH_4_%]", LenToStrw(iEndFragment));
+
+            return dataString.ToString();
+        }
+
+        private static string LenToStrw(int num)
+        {
+            // Right-aligns to width 8 with spaces. For example, 105 becomes "     105".
+            return string.Format("{0,8}", num);
+        }
+
+        internal static string GetClipboardText()
+        {
+            if (openClipboard() == false)
+                return null;
+
+            string result = null;
+            nint hData = NativeMethods.GetClipboardData(CF_UNICODETEXT);
+            if (hData != IntPtr.Zero)
+            {
+                nint pData = NativeMethods.GlobalLock(hData);
+                if (pData != IntPtr.Zero)
+                {
+                    // Reads up to the first null, so any padding after the terminator is dropped.
+                    // It returns null if the clipboard can't be opened or holds no Unicode text.
+                    result = Marshal.PtrToStringUni(pData);
+                    NativeMethods.GlobalUnlock(pData);
+                }
+            }
+
+            closeClipboard();
+
+            return result;
+        }
+    }
+}
