@@ -47,12 +47,16 @@ namespace TextInflate.Windows
         {
             // The hotkey must be copied in before SaveSettings runs to be part of what is saved.
             AppSettings.Instance.Shortcut = HotkeyInput.Hotkey;
+            AppSettings.Instance.Separator = (AppSettings.SeparatorType)TriggerKeyBox.SelectedIndex;
             AppSettings.Instance.SaveSettings();
             Close();
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            HotkeyInput.Hotkey = AppSettings.Instance.Shortcut;
+            // The trigger key list holds SeparatorType's members in their order.
+            TriggerKeyBox.SelectedIndex = (int)AppSettings.Instance.Separator;
         }
 
         private void EnableStartup()

@@ -6,6 +6,7 @@ using System.Windows;
 using Microsoft;
 using Microsoft.Win32;
 using TextInflate;
+using TextInflate.Datas;
 using static TextInflate.Windows.ImportWindow;
 
 namespace TextInflate.Windows
@@ -67,18 +68,18 @@ namespace TextInflate.Windows
         private void ImportButton_Click(object sender, RoutedEventArgs e)
         {
             string import = System.IO.File.ReadAllText(FilePathBox.Text);
-            // A field is either a quoted run, where a doubled quote stays inside the value, or any
-            // run of non-commas, and it must end at a comma or a line end. Multiline lets $ match
-            // before each newline, so the last field of a line still matches.
-            string pattern = "(?:(?:\"((?:\"\"|[^\"])+)\"|([^,]*))(?:$|,))";
+            // A field is either a quoted run, where a doubled quote, a comma and a line break stay
+            // inside the value, or a run of characters up to a comma or a line end (CRLF or LF),
+            // and it ends there or at the end of the file. An empty field at the end of the file is
+            // only taken after a comma, so no empty field is invented after the last line.
+            string pattern = "(?:(?<=,)|(?!\\z))(?:\"((?:\"\"|[^\"])*)\"|([^,\\r\\n]*))(?:,|\\r?\\n|\\z)";
             RegexOptions options = RegexOptions.Multiline;
             var values = new List<string>();
 
             foreach (Match m in Regex.Matches(import, pattern, options))
             {
-                // The whole match is kept, so surrounding quotes, doubled quotes and the trailing
-                // comma stay in the stored text.
-                values.Add(m.Value);
+                // A quoted value loses its quotes, and a doubled quote inside it becomes one.
+                values.Add(m.Groups[1].Success ? m.Groups[1].Value.Replace("\"\"", "\"") : m.Groups[2].Value);
             }
 
             int n = 0;
@@ -115,12 +116,22 @@ namespace TextInflate.Windows
 
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
-
+            // The items become keywords of the folder selected in the tree, while the limits allow.
+            var folder = Licensing.Session.ActiveFolder as Folder;
+            if (folder != null)
+            {
+                foreach (var item in this.ImportItems)
+                {
+                    if (!Licensing.Session.Limits.CanAddKeyword()) break;
+                    EntryFactory.AddKeyword(folder, item.FirstValue, item.SecondValue, item.ThirdValue);
+                }
+            }
+            DialogResult = true;
         }
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)
         {
-
+            DialogResult = false;
         }
     }
 }

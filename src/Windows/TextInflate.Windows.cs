@@ -29,9 +29,9 @@ namespace TextInflate.Windows
 
         public static Datas.Folder PromptNewSecret(Datas.ParentItem parent)
         {
-            if (Datas.Licensing.Current.Limits.CanAddFolder())
+            if (Datas.Licensing.Session.Limits.CanAddFolder())
             {
-                SecretEntryDialog dlg = new SecretEntryDialog();
+                TextEntryDialog dlg = new TextEntryDialog();
                 dlg.Owner = System.Windows.Application.Current.MainWindow;
                 if (dlg.ShowDialog().Value)
                 {
@@ -43,7 +43,7 @@ namespace TextInflate.Windows
 
         public static void EditSecret(Datas.Folder folder)
         {
-            SecretEntryDialog dlg = new SecretEntryDialog();
+            TextEntryDialog dlg = new TextEntryDialog();
             dlg.Owner = System.Windows.Application.Current.MainWindow;
             dlg.txtKeyword.Text = folder.Name;
             if (dlg.ShowDialog().Value)

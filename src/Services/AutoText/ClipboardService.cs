@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
@@ -138,6 +139,26 @@ namespace TextInflate.Services.AutoText
 
         public static void CopyToClipboard(string value, bool preserveAfterExit, bool richtext = false)
         {
+            var contents = new List<ClipboardEntry> { new ClipboardEntry(CF_UNICODETEXT, Encoding.Unicode.GetBytes(value + "\0")) };
+            if (richtext)
+            {
+                // The HTML format is the UTF-8 text whose offsets BuildHtmlClipboardFormat counts.
+                contents.Add(new ClipboardEntry(NativeMethods.RegisterClipboardFormat("HTML Format"), Encoding.UTF8.GetBytes(BuildHtmlClipboardFormat(value) + "\0")));
+            }
+            SetClipboardItems(contents.AsReadOnly());
+            if (preserveAfterExit == false)
+            {
+                // What this call put there is taken off at exit, unless something else was copied
+                // since.
+                AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+                {
+                    if (GetClipboardText() == value && openClipboard())
+                    {
+                        ClearClipboard();
+                        closeClipboard();
+                    }
+                };
+            }
         }
 
         /// <summary>Build an HTML clipboard format string</summary>
@@ -145,31 +166,29 @@ namespace TextInflate.Services.AutoText
         public static string BuildHtmlClipboardFormat(string htmlString)
         {
             StringBuilder dataString = new StringBuilder();
-            // Each placeholder is 14 characters and LenToStrw also yields 8-digit-wide text, so
-            // offsets measured before replacement differ from the final text by a fixed amount per
-            // placeholder.
-            const string Header = "Format:HTML Format\r\nVersion:1.0\r\nStartHTML:[%_LENGTH_1_%]\r\nEndHTML:[%_LENGTH_2_%]\r\nStartFragment:[%_LENGTH_3_%]\r\nEndFragment:[%_LENGTH_4_%]\r\nStartSelection:[%_LENGTH_3_%]\r\nEndSelection:[%_LENGTH_3_%]\r\n";
+            // Each placeholder is 8 characters, as wide as the text LenToStrw puts in its place, so
+            // offsets measured before replacement still hold in the final text.
+            const string Header = "Format:HTML Format\r\nVersion:1.0\r\nStartHTML:[%_L_1%]\r\nEndHTML:[%_L_2%]\r\nStartFragment:[%_L_3%]\r\nEndFragment:[%_L_4%]\r\nStartSelection:[%_L_3%]\r\nEndSelection:[%_L_3%]\r\n";
             const string StartFragment = "<!DOCTYPE HTML PUBLIC \"-//W3C//DTD HTML 4.0 Transitional//EN\">\r\n<HTML><HEAD><TITLE>sgsgd</TITLE></HEAD><BODY><!--StartFragment-->";
             const string EndFragment = "<!--EndFragment--></BODY></HTML>";
 
             dataString.Append(Header);
 
-            // Offsets are StringBuilder character counts. The clipboard HTML format specifies byte
-            // offsets, so the two agree only for ASCII content.
-            int iStartHTML = dataString.Length;
+            // Offsets count the bytes of the UTF-8 text, as the clipboard HTML format specifies.
+            int iStartHTML = Encoding.UTF8.GetByteCount(dataString.ToString());
             dataString.Append(StartFragment);
 
-            int iStartFragment = dataString.Length;
+            int iStartFragment = Encoding.UTF8.GetByteCount(dataString.ToString());
             dataString.Append(htmlString);
 
-            int iEndFragment = dataString.Length;
+            int iEndFragment = Encoding.UTF8.GetByteCount(dataString.ToString());
             dataString.Append(EndFragment);
 
-            int iEndHTML = dataString.Length;
-            dataString.Replace("[%_LENGTH_1_%]", LenToStrw(iStartHTML));
-            dataString.Replace("[%_LENGTH_2_%]", LenToStrw(iEndHTML));
-            dataString.Replace("[%_LENGTH_3_%]", LenToStrw(iStartFragment));
-            dataString.Replace("[%_LENGTH_4_%]", LenToStrw(iEndFragment));
+            int iEndHTML = Encoding.UTF8.GetByteCount(dataString.ToString());
+            dataString.Replace("[%_L_1%]", LenToStrw(iStartHTML));
+            dataString.Replace("[%_L_2%]", LenToStrw(iEndHTML));
+            dataString.Replace("[%_L_3%]", LenToStrw(iStartFragment));
+            dataString.Replace("[%_L_4%]", LenToStrw(iEndFragment));
 
             return dataString.ToString();
         }
