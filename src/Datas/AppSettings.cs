@@ -240,8 +240,8 @@ namespace TextInflate.Datas
             {
                 setProperty( ref _soundReplace, value );
                 // Setting the path rebuilds the player at once. The field initializer below does
-                // not go through this setter, so the default file is not opened until the property
-                // is assigned, for example by setData during load.
+                // not go through this setter, so load opens the default file itself when no
+                // settings file exists.
                 finishSoundReload();
             }
         }
@@ -391,7 +391,7 @@ namespace TextInflate.Datas
         public void PlayReplaceSound()
         {
             if ( finishMediaPlayer == null ) return;
-            if ( PlaySoundOnOff == true )
+            if ( PlaySound == true )
             {
                 // Rewinding first so every replacement restarts the sound from its beginning.
                 finishMediaPlayer.Position = TimeSpan.Zero;
@@ -427,6 +427,9 @@ namespace TextInflate.Datas
             }
             else
             {
+                // No setter has run for the default sound paths, so their players are opened here.
+                switchSoundReload();
+                finishSoundReload();
                 SaveSettings();
             }
         }

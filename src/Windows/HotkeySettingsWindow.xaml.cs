@@ -65,7 +65,7 @@ namespace TextInflate.Windows
             {
                 // The value name is the assembly name, and DisableStartup deletes by that same
                 // name, so the two must stay in step.
-                var runKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+                using var runKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 Assembly assembly = Assembly.GetExecutingAssembly();
                 // The quoted path stays one argument even if it contains spaces; launches from
                 // this Run entry get "--startup".
@@ -78,7 +78,7 @@ namespace TextInflate.Windows
         {
             try
             {
-                var runKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
+                using var runKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 Assembly assembly = Assembly.GetExecutingAssembly();
                 // DeleteValue throws when the value is absent, so its presence is checked first.
                 if (runKey.GetValue(assembly.GetName().Name) != null)

@@ -67,7 +67,17 @@ namespace TextInflate.Windows
 
         private void ImportButton_Click(object sender, RoutedEventArgs e)
         {
-            string import = System.IO.File.ReadAllText(FilePathBox.Text);
+            string import;
+            try
+            {
+                import = System.IO.File.ReadAllText(FilePathBox.Text);
+            }
+            catch (System.Exception ex)
+            {
+                // A path that is empty or cannot be read is only shown to the user.
+                MessageBox.Show(ex.Message, Properties.Resources.AppName);
+                return;
+            }
             // A field is either a quoted run, where a doubled quote, a comma and a line break stay
             // inside the value, or a run of characters up to a comma or a line end (CRLF or LF),
             // and it ends there or at the end of the file. An empty field at the end of the file is

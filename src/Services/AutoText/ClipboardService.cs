@@ -79,7 +79,7 @@ namespace TextInflate.Services.AutoText
             nint pDataMemory = NativeMethods.GlobalLock(hData);
             byte[] data = new byte[(int)dataSize];
             Marshal.Copy(pDataMemory, data, 0, (int)dataSize);
-            NativeMethods.GlobalUnlock(pDataMemory);
+            NativeMethods.GlobalUnlock(hData);
 
             closeClipboard();
 
@@ -88,35 +88,37 @@ namespace TextInflate.Services.AutoText
 
         public static bool setClipboardText(string text)
         {
+            bool placed = false;
             try
             {
                 // The terminator is appended before encoding, so CF_UNICODETEXT gets the UTF-16
                 // null it requires. For example, "ab" becomes 6 bytes.
                 text += "\0";
                 byte[] data = Encoding.Unicode.GetBytes(text);
-                // AllocHGlobal gives fixed GMEM memory. The block is freed here only when the
-                // clipboard cannot be opened.
-                nint ptr = Marshal.AllocHGlobal(data.Length);
-                Marshal.Copy(data, 0, ptr, data.Length);
+                // SetClipboardData needs movable global memory (GMEM_MOVEABLE). The block is freed
+                // here only when the clipboard cannot be opened.
+                nint ptr = NativeMethods.GlobalAlloc(0x0002, (nuint)data.Length);
+                Marshal.Copy(data, 0, NativeMethods.GlobalLock(ptr), data.Length);
+                NativeMethods.GlobalUnlock(ptr);
 
                 if (openClipboard())
                 {
                     ClearClipboard();
-                    NativeMethods.SetClipboardData(CF_UNICODETEXT, ptr);
+                    placed = NativeMethods.SetClipboardData(CF_UNICODETEXT, ptr) != IntPtr.Zero;
                     closeClipboard();
                 }
                 else
                 {
-                    Marshal.FreeHGlobal(ptr);
+                    NativeMethods.GlobalFree(ptr);
                 }
             }
             catch
             {
                 ;
             }
-            // Always reports true, including when opening the clipboard failed or an exception was
-            // swallowed.
-            return true;
+            // Reports false when the clipboard could not be opened, the text was not set, or an
+            // exception was swallowed.
+            return placed;
         }
 
         /// <summary>
@@ -214,7 +216,7 @@ namespace TextInflate.Services.AutoText
                     // Reads up to the first null, so any padding after the terminator is dropped.
                     // It returns null if the clipboard can't be opened or holds no Unicode text.
                     result = Marshal.PtrToStringUni(pData);
-                    NativeMethods.GlobalUnlock(pData);
+                    NativeMethods.GlobalUnlock(hData);
                 }
             }
 
