@@ -121,7 +121,7 @@ namespace TextInflate.Datas
         }
         private static ObservableCollection<ProductGroup> _groups;
 
-        public static ProductGroup GetWordDataByWord( string name )
+        public static ProductGroup CreateGroup( string name )
         {
             ObservableCollection<ProductGroup> groups = Groups;
             var group = new ProductGroup() { id = Guid.NewGuid(), name = name };
@@ -163,7 +163,7 @@ namespace TextInflate.Datas
             foreach ( Keyword keyword in folder.Keywords )
             {
                 KeywordRepository.Delete( keyword.id );
-                Licensing.Session.ActiveUserFolders.Remove( keyword );
+                Licensing.Session.ActiveKeywords.Remove( keyword );
             }
             FolderRepository.Delete( folder.id );
             folder.parent.Folders.Remove( folder );
@@ -189,7 +189,7 @@ namespace TextInflate.Datas
 
         public ParentItem ActiveFolder { get; set; }
 
-        public List<Keyword> ActiveUserFolders { get; } = new List<Keyword>();
+        public List<Keyword> ActiveKeywords { get; } = new List<Keyword>();
 
         public Limits Limits { get; } = new Limits();
     }

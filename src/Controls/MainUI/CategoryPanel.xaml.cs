@@ -28,11 +28,11 @@ namespace TextInflate.Controls.MainUI
 
         private void addGroupClicked(object sender, RoutedEventArgs e)
         {
-            DialogHelper.PromptNewEntry();
+            DialogHelper.PromptNewGroup();
         }
         private void addFolderClicked(object sender, RoutedEventArgs e)
         {
-            var retFolder = DialogHelper.PromptNewSecret(Licensing.Session.ActiveFolder);
+            var retFolder = DialogHelper.PromptNewFolder(Licensing.Session.ActiveFolder);
             // Whatever the dialog returns becomes the active folder, so the next "Add folder"
             // targets it.
             Licensing.Session.ActiveFolder = retFolder;
@@ -40,11 +40,11 @@ namespace TextInflate.Controls.MainUI
 
         private void editGroup_Clicked(object sender, RoutedEventArgs e)
         {
-            DialogHelper.EditEntry((sender as MenuItem)?.Tag as ProductGroup);
+            DialogHelper.EditGroup((sender as MenuItem)?.Tag as ProductGroup);
         }
         private void editFolder_Clicked(object sender, RoutedEventArgs e)
         {
-            DialogHelper.EditSecret((sender as MenuItem)?.Tag as Folder);
+            DialogHelper.EditFolder((sender as MenuItem)?.Tag as Folder);
         }
         private void addForlderInGroup_Clicked(object sender, RoutedEventArgs e)
         {
@@ -54,7 +54,7 @@ namespace TextInflate.Controls.MainUI
             var group = ((sender as MenuItem)?.Parent as ContextMenu)?.Tag as ParentItem;
             if(group != null)
             {
-                DialogHelper.PromptNewSecret(group);
+                DialogHelper.PromptNewFolder(group);
             }
         }
 
@@ -65,15 +65,15 @@ namespace TextInflate.Controls.MainUI
             List<Folder> checkedFolders = new List<Folder>();
             cat.CollectFolders(checkedFolders);
             // Flattens the keywords of every collected folder into one list, built before
-            // ActiveUserFolders is changed.
+            // ActiveKeywords is changed.
             var avs = checkedFolders.Select(x => x.Keywords).SelectMany(x => x).ToList();
             foreach(var autotext in avs)
             {
                 // The Contains check keeps a keyword from being added twice, e.g. when it is
                 // already active or reached through more than one folder.
-                if (!Licensing.Session.ActiveUserFolders.Contains(autotext))
+                if (!Licensing.Session.ActiveKeywords.Contains(autotext))
                 {
-                    Licensing.Session.ActiveUserFolders.Add(autotext);
+                    Licensing.Session.ActiveKeywords.Add(autotext);
                 }
             }
             updateActiveKeywords();
@@ -87,7 +87,7 @@ namespace TextInflate.Controls.MainUI
             var avs = checkedFolders.Select(x => x.Keywords).SelectMany(x => x).ToList();
             foreach (var autotext in avs)
             {
-                Licensing.Session.ActiveUserFolders.Remove(autotext);
+                Licensing.Session.ActiveKeywords.Remove(autotext);
             }
             updateActiveKeywords();
         }

@@ -4,30 +4,30 @@ namespace TextInflate.Windows
 {
     public class DialogHelper
     {
-        public static Datas.ProductGroup PromptNewEntry()
+        public static Datas.ProductGroup PromptNewGroup()
         {
             TextEntryDialog dlg = new TextEntryDialog();
             dlg.Owner = System.Windows.Application.Current.MainWindow;
             if (dlg.ShowDialog().Value)
             {
-                return Datas.EntryFactory.GetWordDataByWord(dlg.txtKeyword.Text.Trim());
+                return Datas.EntryFactory.CreateGroup(dlg.txtKeyword.Text.Trim());
             }
             return null;
         }
 
-        public static void EditEntry(Datas.ProductGroup entry)
+        public static void EditGroup(Datas.ProductGroup group)
         {
             TextEntryDialog dlg = new TextEntryDialog();
             dlg.Owner = System.Windows.Application.Current.MainWindow;
-            dlg.txtKeyword.Text = entry.Name;
+            dlg.txtKeyword.Text = group.Name;
             if (dlg.ShowDialog().Value)
             {
-                entry.Name = dlg.txtKeyword.Text.Trim();
-                entry.Save();
+                group.Name = dlg.txtKeyword.Text.Trim();
+                group.Save();
             }
         }
 
-        public static Datas.Folder PromptNewSecret(Datas.ParentItem parent)
+        public static Datas.Folder PromptNewFolder(Datas.ParentItem parent)
         {
             if (Datas.Licensing.Session.Limits.CanAddFolder())
             {
@@ -41,7 +41,7 @@ namespace TextInflate.Windows
             return null;
         }
 
-        public static void EditSecret(Datas.Folder folder)
+        public static void EditFolder(Datas.Folder folder)
         {
             TextEntryDialog dlg = new TextEntryDialog();
             dlg.Owner = System.Windows.Application.Current.MainWindow;
