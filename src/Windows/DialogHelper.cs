@@ -10,7 +10,7 @@ namespace TextInflate.Windows
             dlg.Owner = System.Windows.Application.Current.MainWindow;
             if (dlg.ShowDialog().Value)
             {
-                return Datas.EntryFactory.CreateGroup(dlg.txtKeyword.Text.Trim());
+                return Datas.EntryFactory.CreateGroup(dlg.txtName.Text.Trim());
             }
             return null;
         }
@@ -19,10 +19,10 @@ namespace TextInflate.Windows
         {
             TextEntryDialog dlg = new TextEntryDialog();
             dlg.Owner = System.Windows.Application.Current.MainWindow;
-            dlg.txtKeyword.Text = group.Name;
+            dlg.txtName.Text = group.Name;
             if (dlg.ShowDialog().Value)
             {
-                group.Name = dlg.txtKeyword.Text.Trim();
+                group.Name = dlg.txtName.Text.Trim();
                 group.Save();
             }
         }
@@ -35,7 +35,7 @@ namespace TextInflate.Windows
                 dlg.Owner = System.Windows.Application.Current.MainWindow;
                 if (dlg.ShowDialog().Value)
                 {
-                    return Datas.EntryFactory.CreateFolder(dlg.txtKeyword.Text.Trim(), parent);
+                    return Datas.EntryFactory.CreateFolder(dlg.txtName.Text.Trim(), parent);
                 }
             }
             return null;
@@ -45,10 +45,10 @@ namespace TextInflate.Windows
         {
             TextEntryDialog dlg = new TextEntryDialog();
             dlg.Owner = System.Windows.Application.Current.MainWindow;
-            dlg.txtKeyword.Text = folder.Name;
+            dlg.txtName.Text = folder.Name;
             if (dlg.ShowDialog().Value)
             {
-                folder.Name = dlg.txtKeyword.Text.Trim();
+                folder.Name = dlg.txtName.Text.Trim();
                 folder.Save();
             }
         }
