@@ -46,7 +46,7 @@ namespace TextInflate.Controls.MainUI
         {
             DialogHelper.EditFolder((sender as MenuItem)?.Tag as Folder);
         }
-        private void addForlderInGroup_Clicked(object sender, RoutedEventArgs e)
+        private void addFolderInGroup_Clicked(object sender, RoutedEventArgs e)
         {
             // The folder's "Add folder" item has no Tag of its own, so the target comes from the
             // context menu's Tag. This works for both group and folder rows; anything that isn't a
@@ -60,34 +60,34 @@ namespace TextInflate.Controls.MainUI
 
         private void groupChecked(object sender, RoutedEventArgs e)
         {
-            var cat = (sender as CheckBox)?.Tag as ProductGroup;
-            if (cat == null) return;
+            var group = (sender as CheckBox)?.Tag as ProductGroup;
+            if (group == null) return;
             List<Folder> checkedFolders = new List<Folder>();
-            cat.CollectFolders(checkedFolders);
+            group.CollectFolders(checkedFolders);
             // Flattens the keywords of every collected folder into one list, built before
             // ActiveKeywords is changed.
-            var avs = checkedFolders.Select(x => x.Keywords).SelectMany(x => x).ToList();
-            foreach(var autotext in avs)
+            var keywords = checkedFolders.Select(x => x.Keywords).SelectMany(x => x).ToList();
+            foreach(var keyword in keywords)
             {
                 // The Contains check keeps a keyword from being added twice, e.g. when it is
                 // already active or reached through more than one folder.
-                if (!Licensing.Session.ActiveKeywords.Contains(autotext))
+                if (!Licensing.Session.ActiveKeywords.Contains(keyword))
                 {
-                    Licensing.Session.ActiveKeywords.Add(autotext);
+                    Licensing.Session.ActiveKeywords.Add(keyword);
                 }
             }
             updateActiveKeywords();
         }
         private void groupUnchecked(object sender, RoutedEventArgs e)
         {
-            var cat = (sender as CheckBox)?.Tag as ProductGroup;
-            if (cat == null) return;
+            var group = (sender as CheckBox)?.Tag as ProductGroup;
+            if (group == null) return;
             List<Folder> checkedFolders = new List<Folder>();
-            cat.CollectFolders(checkedFolders);
-            var avs = checkedFolders.Select(x => x.Keywords).SelectMany(x => x).ToList();
-            foreach (var autotext in avs)
+            group.CollectFolders(checkedFolders);
+            var keywords = checkedFolders.Select(x => x.Keywords).SelectMany(x => x).ToList();
+            foreach (var keyword in keywords)
             {
-                Licensing.Session.ActiveKeywords.Remove(autotext);
+                Licensing.Session.ActiveKeywords.Remove(keyword);
             }
             updateActiveKeywords();
         }
@@ -98,39 +98,39 @@ namespace TextInflate.Controls.MainUI
 
         private void deleteFolder_Clicked(object sender, RoutedEventArgs e)
         {
-            var t =sender as MenuItem;
-            if (t == null) return;
-            var f = t.Tag as Folder;
-            if (f == null) return;
-            var result = MessageBox.Show(StringLookup.__ds(@"+R/n8eL+Aw7pUPg7fMkhyzRVSGHi6hqxBeZPCTp0c2aHqTo4+5PJcw==")+ " \"" + f.Name + "\"?", Properties.Resources.AppName, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            var menuItem = sender as MenuItem;
+            if (menuItem == null) return;
+            var folder = menuItem.Tag as Folder;
+            if (folder == null) return;
+            var result = MessageBox.Show(StringLookup.__ds(@"+R/n8eL+Aw7pUPg7fMkhyzRVSGHi6hqxBeZPCTp0c2aHqTo4+5PJcw==")+ " \"" + folder.Name + "\"?", Properties.Resources.AppName, MessageBoxButton.YesNo, MessageBoxImage.Question);
             // Only Yes deletes; any other answer leaves the folder in place.
             if (result == MessageBoxResult.Yes)
             {
-                EntryFactory.DeleteFolder(f);
+                EntryFactory.DeleteFolder(folder);
             }
         }
         private void deleteGroup_Clicked(object sender, RoutedEventArgs e)
         {
-            var t = sender as MenuItem;
-            if (t == null) return;
-            var f = t.Tag as ProductGroup;
-            if (f == null) return;
-            var result = MessageBox.Show(StringLookup.__ds(@"+R/n8eL+Aw7pUPg7fMkhyzRVSGHi6hqxBeZPCTp0c2aDlda6EKd4zQ==") + " \"" + f.Name + "\"?", Properties.Resources.AppName, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            var menuItem = sender as MenuItem;
+            if (menuItem == null) return;
+            var group = menuItem.Tag as ProductGroup;
+            if (group == null) return;
+            var result = MessageBox.Show(StringLookup.__ds(@"+R/n8eL+Aw7pUPg7fMkhyzRVSGHi6hqxBeZPCTp0c2aDlda6EKd4zQ==") + " \"" + group.Name + "\"?", Properties.Resources.AppName, MessageBoxButton.YesNo, MessageBoxImage.Question);
             if (result == MessageBoxResult.Yes)
             {
-                EntryFactory.DeleteGroup(f);
+                EntryFactory.DeleteGroup(group);
             }
         }
         
-        private void addAutitext_Clicked(object sender, RoutedEventArgs e)
+        private void addKeyword_Clicked(object sender, RoutedEventArgs e)
         {
-            var t = sender as MenuItem;
-            if (t == null) return;
-            var f = t.Tag as Folder;
-            if (f == null) return;
+            var menuItem = sender as MenuItem;
+            if (menuItem == null) return;
+            var folder = menuItem.Tag as Folder;
+            if (folder == null) return;
             // When the keyword limit is reached, nothing is added and no message is shown.
             if(Licensing.Session.Limits.CanAddKeyword())
-                EntryFactory.AddKeyword(f, "new", "New keyword", "");
+                EntryFactory.AddKeyword(folder, "new", "New keyword", "");
         }
 
         
