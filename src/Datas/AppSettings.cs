@@ -317,14 +317,14 @@ namespace TextInflate.Datas
         {
             get
             {
-                return _runAsAdmin;
+                return _isSettingsLoaded;
             }
             set
             {
-                setProperty( ref _runAsAdmin, value );
+                setProperty( ref _isSettingsLoaded, value );
             }
         }
-        private bool _runAsAdmin = false;
+        private bool _isSettingsLoaded = false;
 
 
         /// <summary>
