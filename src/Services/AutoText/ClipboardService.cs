@@ -40,7 +40,7 @@ namespace TextInflate.Services.AutoText
                     nint hMemGlobal = NativeMethods.GlobalAlloc(0x0002 | 0x2000, content.size);
                     nint hMem = NativeMethods.GlobalLock(hMemGlobal);
                     // A zero-size entry allocates a handle but copies nothing.
-                    if (0 < (uint)content.size)
+                    if (0 < content.size)
                     {
                         Marshal.Copy(content.content, 0, hMem, content.content.GetLength(0));
                     }
@@ -59,15 +59,10 @@ namespace TextInflate.Services.AutoText
         /// <returns>クリップボードデータ。</returns>
         public static byte[] GetClipboardData()
         {
-            // The format is fixed to Unicode text, so the zero check below never fires.
-            uint format = CF_UNICODETEXT;
-            if (0 == format)
-                return new byte[] {};
-
             if (openClipboard() == false)
                 return new byte[] {};
 
-            nint hData = NativeMethods.GetClipboardData(format);
+            nint hData = NativeMethods.GetClipboardData(CF_UNICODETEXT);
             if (hData == IntPtr.Zero)
             {
                 closeClipboard();
