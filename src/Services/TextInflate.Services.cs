@@ -55,9 +55,9 @@ namespace TextInflate.Services
             return Instance;
         }
 
-        public void SetConnection(string conn_str_source)
+        public void SetConnection(string dataSource)
         {
-            _DataSource = conn_str_source;
+            _DataSource = dataSource;
             Directory.SetCurrentDirectory(Path.GetDirectoryName(_DataSource));
             m_conn = new SQLiteConnection("Data Source=" + _DataSource + ";Version=3;New=True;Compress=True;");
             m_conn.Open();
@@ -88,7 +88,7 @@ namespace TextInflate.Services
             return true;
         }
 
-        public bool ExecuteWithParameters(string sql, NameValueCollection dic)
+        public bool ExecuteWithParameters(string sql, NameValueCollection parameters)
         {
             try
             {
@@ -96,9 +96,9 @@ namespace TextInflate.Services
                 using (SQLiteCommand cmd = m_conn.CreateCommand())
                 {
                     cmd.CommandText = sql;
-                    foreach (var key in dic.AllKeys)
+                    foreach (var key in parameters.AllKeys)
                     {
-                        cmd.Parameters.AddWithValue(key, dic[key]);
+                        cmd.Parameters.AddWithValue(key, parameters[key]);
                     }
                     cmd.ExecuteNonQuery();
                 }
@@ -112,7 +112,7 @@ namespace TextInflate.Services
             return true;
         }
 
-        public DataTable QueryTable(string sql, NameValueCollection dic)
+        public DataTable QueryTable(string sql, NameValueCollection parameters)
         {
             try
             {
@@ -121,11 +121,11 @@ namespace TextInflate.Services
                 using (SQLiteCommand cmd = m_conn.CreateCommand())
                 {
                     cmd.CommandText = sql;
-                    if (dic != null)
+                    if (parameters != null)
                     {
-                        foreach (var key in dic.AllKeys)
+                        foreach (var key in parameters.AllKeys)
                         {
-                            cmd.Parameters.AddWithValue(key, dic[key]);
+                            cmd.Parameters.AddWithValue(key, parameters[key]);
                         }
                     }
                     SQLiteDataAdapter da = new SQLiteDataAdapter(cmd);
